@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Cars_Pool_Menu : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+}

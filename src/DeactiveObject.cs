@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DeactiveObject : MonoBehaviour
+{
+    private void Deactive() {
+        gameObject.SetActive(false);
+    }
+}

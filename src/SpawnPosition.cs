@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpawnPosition : MonoBehaviour
+{
+    public SpawnPositionID spawnPositionID;
+    public CarMovementController lastSpawnedVehicle;
+}

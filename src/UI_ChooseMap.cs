@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Adds no members to UI_PanelCommon.
+/// </summary>
+public class UI_ChooseMap : UI_PanelCommon 
+{
+}

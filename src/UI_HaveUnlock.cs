@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Adds no members to UI_PanelCommon.
+/// </summary>
+public class UI_HaveUnlock : UI_PanelCommon {
+}
