@@ -108,7 +108,7 @@ public class UI_ReviewMap : MonoBehaviour
             if(m_IsOverlayUI){
                 return;
             }
-            if (m_PosSelected.positionData.buildingID == BuildingID.NULL) {
+            if (m_PosSelected.positionData.buildingID == BuildingID.NoBuilding) {
                 m_PosSelected.gameObjectSignSell.SetActive(true);
             }
             SaveBuildingRotation();
@@ -127,7 +127,7 @@ public class UI_ReviewMap : MonoBehaviour
                         m_BuildingSelected = m_PosSelected.buildingObject;
 
                         m_PosSelected.gameObjectSignSell.SetActive(false);
-                        if (m_PosSelected.positionData.buildingID == BuildingID.NULL)
+                        if (m_PosSelected.positionData.buildingID == BuildingID.NoBuilding)
                         {
                             ShowMenuBuilding();
                         }
@@ -279,7 +279,7 @@ public class UI_ReviewMap : MonoBehaviour
 
         CloseSellBuilding();
         Destroy(m_BuildingSelected.gameObject);
-        m_PosSelected.positionData.buildingID = BuildingID.NULL;
+        m_PosSelected.positionData.buildingID = BuildingID.NoBuilding;
         m_PosSelected.gameObjectSignSell.SetActive(true);
         GameDataManager.s_Instance.RemoveBuilding(m_PosSelected.positionData, ChooseMapManager.s_MapSelectedID);
    }
@@ -307,7 +307,7 @@ public class UI_ReviewMap : MonoBehaviour
         UI_Manager_GamePlay.s_Instance.ui_GamePlay_PanelReviewMap.ActiveGameObject();
     }
     public void CloseMenuBuilding(){
-        if (m_PosSelected.positionData.buildingID == BuildingID.NULL)
+        if (m_PosSelected.positionData.buildingID == BuildingID.NoBuilding)
         {
             m_PosSelected.gameObjectSignSell.SetActive(true);
         }

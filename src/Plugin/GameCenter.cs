@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Plugin
+{
+    /// <summary>
+    /// The iOS leaderboard service. Only its field in GameServiceController refers to it.
+    /// </summary>
+    public class GameCenter : MonoBehaviour
+    {
+    }
+}
