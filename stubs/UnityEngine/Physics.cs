@@ -49,7 +49,8 @@ namespace UnityEngine
         public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
+        // The hit Rigidbody's Transform, else the collider's.
+        public Transform transform => collider == null ? null : (collider.attachedRigidbody ?? (Component)collider).transform;
     }
 
     public struct ContactPoint
@@ -260,17 +261,17 @@ namespace UnityEngine
         // Unity take no part here. Returns whether the body was set down.
         static bool Rest(Rigidbody body, List<BoxCollider> boxes, List<Rigidbody> owners, List<Box> grounds, float stepY)
         {
-            Box own = null;
+            bool any = false;
             Vector3 min = default, max = default;
             for (int i = 0; i < boxes.Count; i++)
             {
                 if (!ReferenceEquals(owners[i], body)) continue;
                 Box b = boxes[i].World();
-                min = own == null ? b.Min : Vector3.Min(min, b.Min);
-                max = own == null ? b.Max : Vector3.Max(max, b.Max);
-                own = b;
+                min = any ? Vector3.Min(min, b.Min) : b.Min;
+                max = any ? Vector3.Max(max, b.Max) : b.Max;
+                any = true;
             }
-            if (own == null) return false;
+            if (!any) return false;
             float centreBefore = (min.y + max.y) / 2f - stepY, top = float.NegativeInfinity;
             foreach (Box g in grounds)
             {
