@@ -22,6 +22,7 @@ public class Player
         StartLog = Capture(() =>
         {
             Host.PrefsFile = prefsFile;
+            Host.Reset();   // a fresh start, also when a test starts the game again in the same process
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene(Scene_Manager.SceneMenu);
             Host.Frame();
@@ -71,17 +72,20 @@ public class Player
     // frames at p2, Ended at p2; one frame per phase, then the finger is lifted.
     static void Touch(Vector2 p1, Vector2 p2, int moves, int still)
     {
-        Phase(TouchPhase.Began, p1, Vector2.zero, true);
-        Vector2 last = p1;
-        for (int i = 1; i <= moves; i++)
+        try
         {
-            Vector2 p = Vector2.Lerp(p1, p2, (float)i / moves);
-            Phase(TouchPhase.Moved, p, p - last, true);
-            last = p;
+            Phase(TouchPhase.Began, p1, Vector2.zero, true);
+            Vector2 last = p1;
+            for (int i = 1; i <= moves; i++)
+            {
+                Vector2 p = Vector2.Lerp(p1, p2, (float)i / moves);
+                Phase(TouchPhase.Moved, p, p - last, true);
+                last = p;
+            }
+            for (int i = 0; i < still; i++) Phase(TouchPhase.Stationary, p2, Vector2.zero, true);
+            Phase(TouchPhase.Ended, p2, Vector2.zero, false);
         }
-        for (int i = 0; i < still; i++) Phase(TouchPhase.Stationary, p2, Vector2.zero, true);
-        Phase(TouchPhase.Ended, p2, Vector2.zero, false);
-        Input.SetTouches();
+        finally { Input.SetTouches(); Input.SetMouse(new Vector3(p2.x, p2.y, 0f), false); }
     }
 
     static void Phase(TouchPhase phase, Vector2 p, Vector2 delta, bool mouseDown)
@@ -154,8 +158,7 @@ public class Player
         Console.WriteLine("scene " + SceneName() + "  status " + Global_Settings.s_GameStatus
                           + "  time " + Time.time.ToString("0.0", Inv));
         foreach (var p in Live<UI_PanelCommon>())
-            if (!(p.anim != null && HasParameter(p.anim, "Open") && !p.anim.GetBool("Open")))
-                Console.WriteLine("panel " + p.gameObject.name);
+            if (IsOpen(p)) Console.WriteLine("panel " + p.gameObject.name);
         foreach (var go in ActiveObjects())
         {
             foreach (var t in go.GetComponents<Text>())
@@ -176,10 +179,22 @@ public class Player
             Console.WriteLine("vehicle " + c.gameObject.name + At(c.transform) + " speed " + N(c.speed));
         foreach (var c in Live<Coins_Auto>()) Console.WriteLine("coin" + At(c.transform));
         foreach (var b in Live<BuildingObject>()) Console.WriteLine("building " + b.gameObject.name + At(b.transform));
+        foreach (var p in Live<BuildingPosition>())
+            if (p.gameObjectSignSell != null && p.gameObjectSignSell.activeInHierarchy) Console.WriteLine("lot for sale" + At(p.transform));
         foreach (var a in Live<AudioSource>())
             if (a.isPlaying) Console.WriteLine((a.loop ? "music " : "sound ") + a.gameObject.name);
         var admob = UnityEngine.Object.FindObjectOfType<Plugin.AdmobController>();
         Console.WriteLine("banner " + (admob != null && admob.IsBannerShown ? "shown" : "hidden"));
+    }
+
+    // Closed: slid out (its animator's Open bool set false) or an empty holder (nothing drawn, no active child,
+    // like the popup manager between popups).
+    static bool IsOpen(UI_PanelCommon p)
+    {
+        if (p.anim != null && HasParameter(p.anim, "Open") && !p.anim.GetBool("Open")) return false;
+        Transform t = p.transform;
+        return p.GetComponent<Graphic>() != null
+            || Enumerable.Range(0, t.childCount).Any(i => t.GetChild(i).gameObject.activeSelf);
     }
 
     // Whether the animator's Open parameter was ever set (a trigger-opened panel has none). The stand-in keeps

@@ -24,8 +24,8 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
 
         // For scene builders: when SetBool/SetInteger/SetFloat changes `parameter` to `value` (SetTrigger: value
-        // null), after `delay` seconds of scaled time SendMessage(message) on this GameObject. The event is dropped
-        // if the object is deactivated (or the animator disabled) first.
+        // null; parameter null: when the animator is enabled), after `delay` seconds of scaled time SendMessage(message)
+        // on this GameObject. The event is dropped if the object is deactivated (or the animator disabled) first.
         public void AddClipEvent(string parameter, object value, float delay, string message) =>
             clipEvents.Add(new ClipEvent { parameter = parameter, value = value, delay = delay, message = message });
 
@@ -57,5 +57,8 @@ namespace UnityEngine
 
         // Unity resets an animator's state when it is disabled: pending events and triggers go.
         void OnDisable() { pending.Clear(); triggers.Clear(); }
+
+        // Enabled, it plays its default state's clip: the events given with no parameter.
+        void OnEnable() => clipEvents.FindAll(e => e.parameter == null).ForEach(e => pending.Add((Time.timeD + e.delay, e.message)));
     }
 }

@@ -236,7 +236,8 @@ namespace UnityEngine
             s_Pairs = current;
             foreach (Pair p in previous)
             {
-                if (current.Contains(p) || !p.Trigger) continue;
+                // As in Unity, a collider deactivated, disabled or destroyed inside a trigger sends no exit.
+                if (current.Contains(p) || !p.Trigger || !boxes.Contains(p.A as BoxCollider) || !boxes.Contains(p.B as BoxCollider)) continue;
                 Notify(p.A, "OnTriggerExit", p.B);
                 Notify(p.B, "OnTriggerExit", p.A);
             }
