@@ -82,6 +82,8 @@ public class AchievementManager : MonoBehaviour {
 			// The flag takes the checkbox's new active state, read before it is toggled.
 			isHideAchievement = !checkboxBtn.activeSelf;
 			checkboxBtn.SetActive (!checkboxBtn.activeSelf);
+			foreach (SlideAchievementComplete item in listItem)
+				item.gameObject.SetActive (!isHideAchievement || !item.achievementData.isComplete);
 		}
 
 	}

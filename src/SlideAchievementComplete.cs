@@ -64,9 +64,10 @@ public class SlideAchievementComplete : MonoBehaviour {
         sliderAchievement.value = achievementData.value;
         GoogleAnalyticsV4.instance.LogEvent(LogCategoly.Click.ToString(), "get reward achievement ", achivementName.text, 1);
         Manager_Sound.s_Instance.EffectCoinBag();
-        // Every tier has been claimed, so the row is locked.
+        // Every tier has been claimed, so the row is locked, and marked complete so OnEnable later draws it full.
         if (achievementData.indexRecive >= AchievementManager.s_Instance.GetMaxLengthAchievement(achievementData))
         {
+            achievementData.isComplete = true;
             recieveBtn.interactable = false;
             achievementData.isNotRecieve = false;
             animRecieve.SetActive(false);
@@ -77,9 +78,6 @@ public class SlideAchievementComplete : MonoBehaviour {
 
             recieveBtn.interactable = achievementData.value >= sliderAchievement.maxValue;
 			animRecieve.SetActive (achievementData.value >= sliderAchievement.maxValue);
-            // Marks the row complete once progress reaches the final threshold, so OnEnable later
-            // draws it full.
-            achievementData.isComplete = achievementData.value >= AchievementManager.s_Instance.GetMaxValueAchievement(achievementData);
             imageRecive.color = (colorWhite);
             imageRecive.sprite = AchievementManager.s_Instance.levelAchievement[achievementData.indexRecive];
 
