@@ -17,6 +17,7 @@ public class TankController : MonoBehaviour {
 		Manager_Pool.sInstance.SpawnItem (other.transform.position + Vector3.up * 2.0f, 0);
 		Manager_Pool.sInstance.SpawnWheel (other.transform.position + Vector3.up * 2.0f);
 		other.gameObject.SetActive (false);
+		Manager_Pool.sInstance.RemoveInactivate (other.gameObject);
 		}
 	}
 }
