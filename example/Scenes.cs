@@ -65,6 +65,7 @@ public static class Scenes
         UI_ChooseMap chooseMap = Panel<UI_ChooseMap>("UI_ChooseMap", canvas);
         chooseMap.gameObject.AddComponent<UI_Effect_Hide>().HideObj = title;
         ChooseMapUI(chooseMap, ui, camera);
+        chooseMap.transform.Find("ButtonBack").GetComponent<Button>().onClick.AddPersistentListener(title, "SetActive", true);
         UI_Setting_Gameplay setting = SettingUI(canvas);
         Btn("ButtonBack", setting.transform, ui, "ClosePanel", setting);
         UI_Information information = InformationUI(canvas, ui);
@@ -175,6 +176,7 @@ public static class Scenes
         stage.transform.position = new Vector3(1000, 0, 0);
         shop.cameraShop = Go("ShopCamera", stage.transform).AddComponent<Camera>();
         shop.cameraShop.orthographic = true;
+        shop.cameraShop.orthographicSize = 12;   // the three cars, 15 apart, fit side by side
         shop.cameraShop.enabled = false;
         shop.cameraShop.transform.localPosition = new Vector3(15, 10, -30);
         shop.cameraShop.transform.rotation = Quaternion.Euler(15, 0, 0);
@@ -280,7 +282,7 @@ public static class Scenes
         pool.wheel.AddComponent<Item_Auto>().myRigid = pool.wheel.AddComponent<Rigidbody>();
 
         BuildMapManager builder = Go("BuildMapManager").AddComponent<BuildMapManager>();
-        builder.signSell = Go("SignSell", builder.transform, false);
+        builder.signSell = Go("SignSell", Go("Prefabs", builder.transform, false).transform);   // a prefab: active
         builder.buildingList = new BuildingObject[GlobalConstants.AMOUNT_BUILDING];
         for (int i = 0; i < builder.buildingList.Length; i++)
         {
@@ -313,6 +315,7 @@ public static class Scenes
         map.layerMaskBuilding = 1 << (int)CurrentLayer.Building;
         map.cameraSizes = new[] { 28f, 16f, 44f };
         map.spawnLevelList = new[] { 2, 4, 5 };
+        JsonUtility.FromJsonOverwrite("{\"maximumCarStartSpeed\": 30}", map);   // the start speed (20) rises to this
 
         GameObject ground = Go("Ground", root.transform);
         ground.layer = (int)CurrentLayer.Ground;
