@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -191,17 +190,11 @@ public class Player
     // like the popup manager between popups).
     static bool IsOpen(UI_PanelCommon p)
     {
-        if (p.anim != null && HasParameter(p.anim, "Open") && !p.anim.GetBool("Open")) return false;
+        if (p.anim != null && p.anim.parameters.Any(q => q.name == "Open") && !p.anim.GetBool("Open")) return false;
         Transform t = p.transform;
         return p.GetComponent<Graphic>() != null
             || Enumerable.Range(0, t.childCount).Any(i => t.GetChild(i).gameObject.activeSelf);
     }
-
-    // Whether the animator's Open parameter was ever set (a trigger-opened panel has none). The stand-in keeps
-    // its parameters private and has no Unity-shaped Animator.parameters yet, so this looks at the field.
-    static bool HasParameter(Animator anim, string name) =>
-        typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(anim)
-            is Dictionary<string, object> d && d.ContainsKey(name);
 
     static string SceneName() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Animator: it keeps its parameters; the scene gives it clip events ("when this
 // parameter takes this value, after this delay, send this message"), since there are no clips here; see README.md.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -8,22 +9,19 @@ namespace UnityEngine
     {
         sealed class ClipEvent { public string parameter; public object value; public float delay; public string message; }
 
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly HashSet<string> triggers = new HashSet<string>();
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
         List<ClipEvent> clipEvents = new List<ClipEvent>();
         [System.NonSerialized] List<(double due, string message)> pending = new List<(double, string)>();
 
-        public void SetTrigger(string name) { triggers.Add(name); Fire(name, null); }
-        public void ResetTrigger(string name) => triggers.Remove(name);
-        public bool IsSet(string trigger) => triggers.Contains(trigger);
+        public void SetTrigger(string name) => Fire(name, null);
         public void SetBool(string name, bool value) => Set(name, value);
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
+        public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
         public void SetInteger(string name, int value) => Set(name, value);
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void SetFloat(string name, float value) => Set(name, value);
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        // The parameters set so far (a controller would declare them up front).
+        public AnimatorControllerParameter[] parameters =>
+            values.Keys.Select(k => new AnimatorControllerParameter { name = k }).ToArray();
 
-        // For scene builders: when SetBool/SetInteger/SetFloat changes `parameter` to `value` (SetTrigger: value
+        // For scene builders: when SetBool/SetInteger changes `parameter` to `value` (SetTrigger: value
         // null; parameter null: when the animator is enabled), after `delay` seconds of scaled time SendMessage(message)
         // on this GameObject. The event is dropped if the object is deactivated (or the animator disabled) first.
         public void AddClipEvent(string parameter, object value, float delay, string message) =>
@@ -31,8 +29,8 @@ namespace UnityEngine
 
         void Set(string name, object value)
         {
-            bool changed = !parameters.TryGetValue(name, out object old) || !Equals(old, value);
-            parameters[name] = value;
+            bool changed = !values.TryGetValue(name, out object old) || !Equals(old, value);
+            values[name] = value;
             if (changed) Fire(name, value);
         }
 
@@ -55,10 +53,15 @@ namespace UnityEngine
                 if (isActiveAndEnabled) gameObject.SendMessage(p.message);
         }
 
-        // Unity resets an animator's state when it is disabled: pending events and triggers go.
-        void OnDisable() { pending.Clear(); triggers.Clear(); }
+        // Unity resets an animator's state when it is disabled: pending events go.
+        void OnDisable() => pending.Clear();
 
         // Enabled, it plays its default state's clip: the events given with no parameter.
         void OnEnable() => clipEvents.FindAll(e => e.parameter == null).ForEach(e => pending.Add((Time.timeD + e.delay, e.message)));
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name;
     }
 }
