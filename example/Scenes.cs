@@ -379,7 +379,8 @@ public static class Scenes
         car.layer = (int)CurrentLayer.Cars;
         car.AddComponent<Rigidbody>();
         Box(car, new Vector3(0, 0.8f, 0), boat ? new Vector3(3, 1.6f, 7) : new Vector3(2.2f, 1.6f, 4.5f));
-        car.AddComponent<Animator>();
+        // The move clip, played from full speed, may drop a coin on the way (CarMovementController.CoinDrop).
+        car.AddComponent<Animator>().AddClipEvent(CarMovementController.STATE_MOVE, null, 0.5f, "CoinDrop");
         MeshRenderer body = car.AddComponent<MeshRenderer>();
         body.sharedMaterials = new[] { Placeholder<Material>("Paint"), Placeholder<Material>("Glass") };
         CarMovementController movement = car.AddComponent<CarMovementController>();

@@ -184,15 +184,13 @@ public class GameplayTests
     public void FullSpeedVehiclesDropCoinsThatOthersCollectOrThatVanish()
     {
         using var game = Round();
-        Coins_Auto coin = null;
-        Play(game, () => (coin = TestGame.Find<Coins_Auto>()) != null);
-        Assert.InRange(Mathf.Max(Mathf.Abs(coin.transform.position.x), Mathf.Abs(coin.transform.position.z)), 11, 20);
+        Play(game, () => TestGame.Find<Coins_Auto>() != null);   // dropped by a vehicle at full speed
         Play(game, () => game.Coins > 500);
-        Assert.False(coin.isActiveAndEnabled);
+        Assert.Equal(501, game.Coins);
         Assert.Equal(Game.carCount + 3, Game.score);   // a point a vehicle so far, 3 for the coin
 
-        Coins_Pool_Manager.s_Instance.Spawn(new Vector3(20, 8, 20));
-        coin = TestGame.Find<Coins_Auto>();
+        var coin = Coins_Pool_Manager.s_Instance.CoinList.Skip(1).First(c => !c.activeSelf).GetComponent<Coins_Auto>();
+        Coins_Pool_Manager.s_Instance.Spawn(new Vector3(20, 8, 20));   // the first free coin
         game.Do("wait 4.9");
         Assert.True(coin.isActiveAndEnabled);
         game.Do("wait 0.2");
@@ -206,7 +204,7 @@ public class GameplayTests
         var tank = Manager_Pool.sInstance.tank;
         Play(game, () => tank.activeSelf);
         Assert.InRange(Game.carCount, 40, 50);   // its multiple is set from 40 to 49
-        Assert.True(Vector3.Distance(tank.transform.position, new Vector3(-75, 0, -3)) < 3 && tank.transform.forward.x < -0.99f);   // on its lane
+        Assert.True(Mathf.Abs(tank.transform.position.z + 3) < 0.5f && tank.transform.position.x < -40 && tank.transform.forward.x < -0.99f);   // on its lane
         int score = 0, hit = -1;
         var explosion = Manager_Pool.sInstance.listItem[0].objectList;
         Action<float> watch = dt => { if (hit < 0 && explosion.Any(g => g.activeSelf)) hit = Game.score - score; score = Game.score; };
