@@ -44,7 +44,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking() => Engine.IsInvoking(this, null);
@@ -54,6 +53,5 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static void RegisterLayers(params string[] names) => layers = (string[])names.Clone();
         public static int LayerIndex(string name) => Array.IndexOf(layers, name);
-        public static string LayerName(int layer) => layer >= 0 && layer < layers.Length ? layers[layer] : "";
 
         // Every live scene GameObject (active or not; prefab assets excluded) in creation order.
         public static IEnumerable<GameObject> Objects => Engine.LiveObjects().ToArray();
@@ -90,9 +89,6 @@ namespace UnityEngine
         public static float deltaTime => inFixed ? fixedDeltaTime : scaledDelta;
         public static float unscaledDeltaTime => unscaledDelta;
         public static float time => (float)(inFixed ? fixedTimeD : timeD);
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float fixedTime => (float)fixedTimeD;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static int frameCount { get; private set; }
@@ -129,7 +125,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { isDone = true; progress = 1f; completed?.Invoke(this); }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         [System.NonSerialized] bool m_Playing;
 
@@ -233,6 +232,5 @@ namespace UnityEngine.Audio
 
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer;
     }
 }

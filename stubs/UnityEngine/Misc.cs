@@ -14,7 +14,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => false;
         static string Text(object m) => m?.ToString() ?? "Null";
         public static void Log(object message) => Host.Write(Text(message), false);
         public static void Log(object message, Object context) => Log(message);
@@ -39,8 +38,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string productName => "Traffic Game";
         public static string identifier => "com.example.trafficgame";
-        public static string version => "1.0";
-        public static bool isMobilePlatform => false;
         public static void OpenURL(string url) { Host.LastOpenedURL = url; Debug.Log("OpenURL: " + url); }
         public static void Quit() { Host.QuitRequested = true; }
         internal static void ResetState() { targetFrameRate = -1; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
@@ -126,14 +123,11 @@ namespace UnityEngine
         static void Set(string key, object value) { Load(); values[key] = value; }
 
         public static bool HasKey(string key) { Load(); return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Load(); values.Remove(key); }
-        public static void DeleteAll() { Load(); values.Clear(); }
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static void SetInt(string key, int value) => Set(key, value);
         public static float GetFloat(string key) => Get(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static void SetFloat(string key, float value) => Set(key, value);

@@ -43,7 +43,6 @@ namespace UnityEngine
             if (!Alive(obj)) return;
             if (t > 0f) Engine.DestroyLater(obj, t); else Engine.DestroyAtEndOfFrame(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj, true); }
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -23,16 +23,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int bits) => new LayerMask { m_Bits = bits };
         public static int NameToLayer(string layerName) => Host.LayerIndex(layerName);
 
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 
     public struct Ray
@@ -65,7 +55,6 @@ namespace UnityEngine
     {
         internal Collision(Collider other, ContactPoint contact) { collider = other; contacts = new[] { contact }; }
         public Collider collider { get; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public ContactPoint[] contacts { get; }

@@ -47,7 +47,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
@@ -70,9 +69,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentRaw != null) t = t.parentRaw; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentRaw == null ? 0 : parentRaw.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parentRaw != null) { parentRaw.children.Remove(this); parentRaw.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parentRaw != null) { parentRaw.children.Remove(this); parentRaw.children.Insert(0, this); } }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRaw) if (t == p) return true; return false; }
 

@@ -211,19 +211,14 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        float m_Horizontal, m_Vertical;
+        float m_Horizontal;
 
-        // Normalized scroll positions, 0 (left / bottom) to 1 (right / top); the content is kept in range.
+        // Normalized scroll position, 0 (left) to 1 (right); the content is kept in range.
         public float horizontalNormalizedPosition
         {
             get { return m_Horizontal; }
             set { m_Horizontal = Mathf.Clamp(value, 0f, 1f); }
         }
 
-        public float verticalNormalizedPosition
-        {
-            get { return m_Vertical; }
-            set { m_Vertical = Mathf.Clamp(value, 0f, 1f); }
-        }
     }
 }
