@@ -39,7 +39,6 @@ public class Player
             try { Run(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)); }
             catch (BadArguments) { Console.WriteLine("bad arguments: " + line); }
             catch (Exception e) { Console.WriteLine("error in " + line + ": " + e); }   // Unity would log it and go on
-            if (Host.QuitRequested && !HasQuit) { Host.Quit(); HasQuit = true; }          // the game called Application.Quit
         });
     }
 

@@ -83,8 +83,7 @@ public class MenuTests
                 Assert.Equal(y + 5, credits.localPosition.y, 0.1f);
                 game.Do("hold 100 100 2");
                 Assert.Equal(y + 5, credits.localPosition.y, 0.1f);
-                game.Do("click ButtonWebsite");
-                Assert.Equal("https://www.facebook.com/ExampleStudio/", Host.LastOpenedURL);
+                Assert.Contains("OpenURL: https://www.facebook.com/ExampleStudio/", game.Do("click ButtonWebsite"));
             }
             game.Do("click ButtonBack", "wait 1");
             Assert.False(Shown(panel));

@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float FrameTime { get; set; } = 1f / 60f;
         public static string ActiveScene { get; internal set; } = "";
         public static string PrefsFile { get => PlayerPrefs.file; set { PlayerPrefs.file = value; PlayerPrefs.loaded = false; } }
-        public static string LastOpenedURL { get; internal set; }
-        public static bool QuitRequested { get; internal set; }   // Application.Quit was called
 
         public static event Action<string> Log;          // every line Debug/exceptions write
         public static event Action<float> PhysicsStep;   // raised after each fixed step's physics
@@ -27,20 +25,8 @@ namespace UnityEngine
         public static void RegisterLayers(params string[] names) => layers = (string[])names.Clone();
         public static int LayerIndex(string name) => Array.IndexOf(layers, name);
 
-        // Every live scene GameObject (active or not; prefab assets excluded) in creation order.
+        // Every live scene GameObject (active or not) in creation order.
         public static IEnumerable<GameObject> Objects => Engine.LiveObjects().ToArray();
-
-        // Makes go a prefab asset: it stays out of the scene (no callbacks, not found, kept across loads);
-        // its clones are ordinary scene objects with its active state.
-        public static GameObject MarkPrefab(GameObject go)
-        {
-            Transform t = go.transform;
-            if (t.parent != null) t.SetParentRaw(null, true);
-            bool wasActive = go.activeInHierarchy;
-            go.isAsset = true;
-            if (wasActive) Engine.RefreshTree(go);
-            return go;
-        }
 
         // Runs build like a scene load: no Awake/OnEnable while it runs, then for every object in creation
         // order Awake and OnEnable of its active components; Start on the next frame.
@@ -57,7 +43,6 @@ namespace UnityEngine
             Engine.Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
         }
-        public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
 
         public static void Reset()
         {
@@ -66,7 +51,7 @@ namespace UnityEngine
             Random.InitState(Random.DefaultSeed);
             PlayerPrefs.loaded = false;
             PlayerPrefs.Load();
-            ActiveScene = ""; LastOpenedURL = null; QuitRequested = false;
+            ActiveScene = "";
             Application.ResetState();
             Screen.width = 1334; Screen.height = 750;
             Resetting?.Invoke();
@@ -166,8 +151,7 @@ namespace UnityEngine
             comps.Add(c);
             try { c.OnAdded(); } catch (Exception e) { LogException(e); }
         }
-        static bool IsAsset(GameObject go) => go.transform.root.gameObject.isAsset;
-        internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.IsDestroyed && !IsAsset(g));
+        internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.IsDestroyed);
 
         static List<GameObject> Subtree(GameObject go)
         {
@@ -226,7 +210,7 @@ namespace UnityEngine
             finally { building--; }
             if (building > 0) return;
             foreach (GameObject go in objects.ToArray())
-                if (!go.IsDestroyed && !IsAsset(go))
+                if (!go.IsDestroyed)
                     foreach (Component c in go.components.ToArray()) Refresh(c);
         }
 
@@ -552,7 +536,7 @@ namespace UnityEngine
         {
             if (!additive)
                 foreach (GameObject go in objects.ToArray())
-                    if (!go.IsDestroyed && go.transform.parentRaw == null && !go.keepOnLoad && !go.isAsset) DestroyNow(go, true);
+                    if (!go.IsDestroyed && go.transform.parentRaw == null && !go.keepOnLoad) DestroyNow(go, true);
             Host.ActiveScene = name;
             Build(Host.scenes[name]);
         }

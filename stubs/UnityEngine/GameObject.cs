@@ -10,7 +10,6 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
         internal bool activeSelfRaw = true;
         internal bool keepOnLoad;   // DontDestroyOnLoad (set on the root)
-        internal bool isAsset;      // Host.MarkPrefab: a prefab asset, never in the scene
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
@@ -42,7 +41,6 @@ namespace UnityEngine
                 {
                     GameObject g = t.gameObject;
                     if (!g.activeSelfRaw || g.IsDestroyed) return false;
-                    if (t.parentRaw == null && g.isAsset) return false;
                 }
                 return true;
             }

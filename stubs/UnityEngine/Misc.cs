@@ -38,8 +38,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string productName => "Traffic Game";
         public static string identifier => "com.example.trafficgame";
-        public static void OpenURL(string url) { Host.LastOpenedURL = url; Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Host.QuitRequested = true; }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
         internal static void ResetState() { targetFrameRate = -1; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
     }
 
