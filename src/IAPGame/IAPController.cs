@@ -37,12 +37,7 @@ namespace IAPGame
         {
             int coins = coinPacks[System.Array.IndexOf(productIDs, productID)];
             Debug.Log("Purchased " + productID + ": " + coins + " coins");
-            int total = GameDataManager.s_Instance.GetCoin() + coins;
-            // Game_Manager shows and saves the coins; without it they are saved directly.
-            if (Game_Manager.sInstance != null)
-                Game_Manager.sInstance.ChangeCoinValue(total);
-            else
-                GameDataManager.s_Instance.SaveCoin(total);
+            Game_Manager.sInstance.ChangeCoinValue(GameDataManager.s_Instance.GetCoin() + coins);
             GameDataManager.s_Instance.SaveBoughIAP();
             Plugin.AdmobController.instance.hideBanner();
 
