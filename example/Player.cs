@@ -121,9 +121,18 @@ public class Player
         return (label, 1);
     }
 
-    // Active, enabled components of type T whose object is named `name` or whose path ends with "/" + name.
+    // Shown controls of type T whose object is named `name` or whose path ends with "/" + name.
     static List<T> Matching<T>(string name) where T : Behaviour =>
-        Live<T>().Where(c => c.gameObject.name == name || PathOf(c.gameObject).EndsWith("/" + name)).ToList();
+        Shown<T>().Where(c => c.gameObject.name == name || PathOf(c.gameObject).EndsWith("/" + name)).ToList();
+
+    // Active, enabled controls with no closed (slid out) panel among their parents: on a device those are off screen.
+    static IEnumerable<T> Shown<T>() where T : Behaviour =>
+        Live<T>().Where(c =>
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+                if (t.GetComponents<UI_PanelCommon>().Any(SlidOut)) return false;
+            return true;
+        });
 
     static string PathOf(GameObject go)
     {
@@ -164,14 +173,14 @@ public class Player
             foreach (var t in go.GetComponents<TextMesh>())
                 if (!string.IsNullOrEmpty(t.text)) Console.WriteLine("text " + go.name + ": " + Quote(t.text));
         }
-        var buttons = Live<Button>().ToList();
+        var buttons = Shown<Button>().ToList();
         foreach (var b in buttons)
         {
             var same = buttons.Where(o => o.gameObject.name == b.gameObject.name).ToList();
             string label = same.Count > 1 ? b.gameObject.name + "#" + (same.IndexOf(b) + 1) : b.gameObject.name;
             Console.WriteLine("button " + label + (b.interactable ? "" : " (locked)"));
         }
-        foreach (var s in Live<Slider>())
+        foreach (var s in Shown<Slider>())
             Console.WriteLine("slider " + s.gameObject.name + " " + N(s.value) + "/" + N(s.maxValue));
         foreach (var c in Live<CarMovementController>())
             Console.WriteLine("vehicle " + c.gameObject.name + At(c.transform) + " speed " + N(c.speed));
@@ -189,11 +198,14 @@ public class Player
     // like the popup manager between popups).
     static bool IsOpen(UI_PanelCommon p)
     {
-        if (p.anim != null && p.anim.parameters.Any(q => q.name == "Open") && !p.anim.GetBool("Open")) return false;
+        if (SlidOut(p)) return false;
         Transform t = p.transform;
         return p.GetComponent<Graphic>() != null
             || Enumerable.Range(0, t.childCount).Any(i => t.GetChild(i).gameObject.activeSelf);
     }
+
+    static bool SlidOut(UI_PanelCommon p) =>
+        p.anim != null && p.anim.parameters.Any(q => q.name == "Open") && !p.anim.GetBool("Open");
 
     static string SceneName() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 

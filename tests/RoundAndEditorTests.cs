@@ -136,6 +136,7 @@ public class RoundAndEditorTests
         game.Do("scroll 30", "swipe 400 400 700 400", "wait 3");
 
         Assert.True(Lot(2).gameObjectSignSell.activeInHierarchy);   // the empty lot is for sale
+        Assert.Contains("no button ButtonBuy", game.Do("click ButtonBuy"));   // the buy panel is closed until a lot is tapped
         string screen = game.Do("tap " + At(Lot(2).transform.position), "wait 1", "screen");
         Assert.Contains("panel MenuBuilding", screen);
         var prices = GameDataManager.s_Instance.GetBuildingList().Select(b => "text Price: \"" + b.price + "\"");
@@ -152,7 +153,7 @@ public class RoundAndEditorTests
 
         screen = game.Do("tap " + At(Lot(2).buildingObject.transform.position), "wait 1", "screen");
         Assert.Contains("panel PanelSell", screen);
-        Assert.DoesNotContain("panel PanelSell", game.Do("click ButtonCancel#2", "wait 1", "screen"));
+        Assert.DoesNotContain("panel PanelSell", game.Do("click ButtonCancel", "wait 1", "screen"));
 
         Assert.Contains("building Bungalow(Clone)", game.Do("click ButtonPlay", "wait 3", "screen"));
         Assert.Equal(GameStatus.Playing, Status);
@@ -164,7 +165,7 @@ public class RoundAndEditorTests
     public void SellingRefundsHalfAndLeavesTheSaveAndARotationIsSaved()
     {
         using var game = Start("ButtonBuy");
-        game.Do("tap " + At(Lot(1).buildingObject.transform.position + Vector3.up * 3), "wait 1", "click ButtonRotate#2");
+        game.Do("tap " + At(Lot(1).buildingObject.transform.position + Vector3.up * 3), "wait 1", "click ButtonRotate");
         game.Do("tap " + At(new Vector3(3, 0, -26)), "wait 1");
         Assert.Equal(90, Rotation(1));
 
