@@ -1,6 +1,7 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements) and the Google Mobile Ads plugin (GoogleMobileAds):
 // nothing is fetched or shown. A Unity ad is always ready and ends Finished unless a test sets the next
-// result; AdMob banners and interstitials only keep whether they are loaded and shown. See README.md.
+// result; AdMob banners only keep whether they are loaded and shown, interstitials whether they are loaded.
+// See README.md.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -20,7 +21,6 @@ namespace UnityEngine.Advertisements
         static Advertisement() { Host.Resetting += () => NextResult = null; }
 
         public static bool IsReady() { return true; }
-        public static bool IsReady(string placementId) { return true; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
@@ -79,19 +79,13 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId) { }
 
-        // Stand-in only: whether Show has put it on screen (the player closes it; it does not show twice).
-        public bool IsShown { get; private set; }
-
         public bool IsLoaded() { return m_Loaded; }
         public void LoadAd(AdRequest request) { m_Loaded = !m_Destroyed; }
         public void Destroy() { m_Destroyed = true; m_Loaded = false; }
 
         public void Show()
         {
-            if (!m_Loaded)
-                return;
-            m_Loaded = false;
-            IsShown = true;
+            m_Loaded = false;   // shown once; the player closes it
         }
     }
 }

@@ -7,44 +7,35 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
     // Each value is one private serialized field, so JsonUtility writes e.g. "coin":{"value":120}.
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>
+    public struct ObscuredInt
     {
         [SerializeField] int value;
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt { value = value }; }
         public static implicit operator int(ObscuredInt obscured) { return obscured.value; }
 
-        public bool Equals(ObscuredInt other) { return value == other.value; }
-        public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }
-        public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
     }
 
     [Serializable]
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         [SerializeField] float value;
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat { value = value }; }
         public static implicit operator float(ObscuredFloat obscured) { return obscured.value; }
 
-        public bool Equals(ObscuredFloat other) { return value.Equals(other.value); }
-        public override bool Equals(object obj) { return obj is ObscuredFloat && Equals((ObscuredFloat)obj); }
-        public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
     }
 
     [Serializable]
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         [SerializeField] bool value;
 
         public static implicit operator ObscuredBool(bool value) { return new ObscuredBool { value = value }; }
         public static implicit operator bool(ObscuredBool obscured) { return obscured.value; }
 
-        public bool Equals(ObscuredBool other) { return value == other.value; }
-        public override bool Equals(object obj) { return obj is ObscuredBool && Equals((ObscuredBool)obj); }
-        public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }
     }
 

@@ -88,53 +88,30 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "",
             Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
-            string error = !IsInitialized ? NOT_INITIALIZED : contentURL == null ? "no link to share" : null;
-            Reply(callback, error, error != null ? null
-                : string.Format("{{\"postId\":\"{0}\",\"link\":\"{1}\"}}", NextId(), contentURL));
+            Reply(callback, NextId() + " shared " + contentURL);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, WWWForm formData = null)
         {
-            string error = !IsInitialized ? NOT_INITIALIZED
-                : !IsLoggedIn ? "not logged in"
-                : method != HttpMethod.POST ? "only posting is possible offline"
-                : !AccessToken.CurrentAccessToken.Permissions.Contains("publish_actions") ? "missing publish permission"
-                : formData == null || formData.fields.Count == 0 ? "nothing to post"
-                : null;
-            if (error != null)
-            {
-                Reply(callback, error, null);
-                return;
-            }
             Post post = new Post { Id = NextId(), Query = query, Form = formData };
             Posts.Add(post);
-            string files = string.Join(",", formData.fields.Select(f => string.Format(
-                "{{\"field\":\"{0}\",\"fileName\":\"{1}\",\"bytes\":{2}}}", f.fieldName, f.fileName, f.contents.Length)));
-            Reply(callback, null, string.Format("{{\"id\":\"{0}\",\"query\":\"{1}\",\"files\":[{2}]}}", post.Id, query, files));
+            Reply(callback, post.Id + " posted " + query + ": " + string.Join(", ", formData.fields.Select(f => f.fileName + " (" + f.contents.Length + " bytes)")));
         }
 
         static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            if (!IsInitialized)
-            {
-                Reply(callback, NOT_INITIALIZED, null);
-                return;
-            }
             AccessToken token = AccessToken.CurrentAccessToken ?? new AccessToken { UserId = "local-user" };
             foreach (string permission in permissions)
                 if (!token.m_Permissions.Contains(permission))
                     token.m_Permissions.Add(permission);
             AccessToken.CurrentAccessToken = token;
-            Reply(callback, null, string.Format("{{\"user_id\":\"{0}\",\"permissions\":\"{1}\"}}",
-                token.UserId, string.Join(",", token.m_Permissions)));
+            Reply(callback, token.UserId + " logged in with " + string.Join(", ", token.m_Permissions));
         }
 
-        const string NOT_INITIALIZED = "FB.Init has not been called";
-
-        static void Reply<T>(FacebookDelegate<T> callback, string error, string rawResult) where T : IResult
+        static void Reply<T>(FacebookDelegate<T> callback, string rawResult) where T : IResult
         {
             if (callback != null)
-                callback((T)(IResult)new Result { Error = error, RawResult = rawResult });
+                callback((T)(IResult)new Result { RawResult = rawResult });
         }
 
         static int s_LastId;
@@ -146,7 +123,7 @@ namespace Facebook.Unity
 
         class Result : ILoginResult, IShareResult, IGraphResult
         {
-            public string Error { get; set; }
+            public string Error { get { return null; } }   // nothing fails offline
             public bool Cancelled { get { return false; } }   // nobody is asked, so nobody cancels
             public string RawResult { get; set; }
         }

@@ -57,27 +57,6 @@ namespace UnityEngine
                 m_Materials = all;
             }
         }
-
-        // This renderer's own copies: the first access clones the shared materials, as Unity does.
-        public Material[] materials
-        {
-            get
-            {
-                Material[] all = sharedMaterials;
-                for (int i = 0; i < all.Length; i++)
-                    if (all[i] != null && all[i].m_Owner != this)
-                        all[i] = new Material(all[i]) { m_Owner = this };
-                m_Materials = all;
-                return sharedMaterials;
-            }
-            set { sharedMaterials = value; }
-        }
-
-        public Material material
-        {
-            get { Material[] all = materials; return all.Length > 0 ? all[0] : null; }
-            set { sharedMaterial = value; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -87,16 +66,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        internal Renderer m_Owner;   // set on a renderer's own copy
-
-        // Unity builds materials from a shader; here a blank material is all there is.
-        public Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-        }
     }
 
     public class ParticleSystem : Component
@@ -190,7 +159,7 @@ namespace UnityEngine
     {
         public class BinaryField
         {
-            public string fieldName, fileName, mimeType;
+            public string fieldName, fileName;
             public byte[] contents;
         }
 
@@ -199,13 +168,12 @@ namespace UnityEngine
         // Stand-in only: what was added, for the Facebook stand-in to post.
         public IList<BinaryField> fields { get { return m_Fields.AsReadOnly(); } }
 
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null)
         {
             m_Fields.Add(new BinaryField
             {
                 fieldName = fieldName,
                 fileName = fileName ?? "file.dat",
-                mimeType = mimeType ?? "application/octet-stream",
                 contents = contents,
             });
         }

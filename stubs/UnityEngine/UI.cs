@@ -7,11 +7,9 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     // Listeners set in the scene (Unity's persistent calls) are serialized, so Instantiate points their
-    // targets at the clone; listeners added from code are not copied, as in Unity. Persistent ones run first.
+    // targets at the clone.
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -74,39 +72,13 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        [NonSerialized] List<UnityAction> m_Calls;
-
-        List<UnityAction> Calls { get { return m_Calls ?? (m_Calls = new List<UnityAction>()); } }
-
-        public void AddListener(UnityAction call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
-
-        public void Invoke()
-        {
-            InvokePersistent(new object[0]);
-            foreach (UnityAction call in Calls.ToArray())
-                call();
-        }
+        public void Invoke() { InvokePersistent(new object[0]); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] List<UnityAction<T0>> m_Calls;
-
-        List<UnityAction<T0>> Calls { get { return m_Calls ?? (m_Calls = new List<UnityAction<T0>>()); } }
-
-        public void AddListener(UnityAction<T0> call) { Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Calls.Remove(call); }
-        public void RemoveAllListeners() { Calls.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            foreach (UnityAction<T0> call in Calls.ToArray())
-                call(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(new object[] { arg0 }); }
     }
 }
 
@@ -135,7 +107,6 @@ namespace UnityEngine.EventSystems
         // Host-facing: set while the pointer being fed is over a UI element (nothing is laid out here).
         public bool pointerOverUI;
 
-        public bool IsPointerOverGameObject() { return pointerOverUI; }
         public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
 
         void OnEnable() { s_Enabled.Remove(this); s_Enabled.Add(this); }
