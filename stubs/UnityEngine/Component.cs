@@ -14,14 +14,8 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.tag == t;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(System.Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
+        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 
         // Hook for stand-ins: called right after the component is created by AddComponent or Instantiate
         // (after a clone's fields are copied), before Awake.
@@ -43,15 +37,11 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
     }
 }

@@ -28,10 +28,6 @@ namespace UnityEngine
         // Every live scene GameObject (active or not) in creation order.
         public static IEnumerable<GameObject> Objects => Engine.LiveObjects().ToArray();
 
-        // Runs build like a scene load: no Awake/OnEnable while it runs, then for every object in creation
-        // order Awake and OnEnable of its active components; Start on the next frame.
-        public static void Build(Action build) => Engine.Build(build);
-
         public static void Frame() => Engine.Frame(FrameTime);
         public static void Run(float seconds)
         {
@@ -93,7 +89,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
@@ -108,10 +103,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { isDone = true; progress = 1f; completed?.Invoke(this); }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -130,8 +121,8 @@ namespace UnityEngine
     // The engine's world and player loop. Other stand-ins may use Call/CallMessage/LogException.
     internal static class Engine
     {
-        sealed class Invocation { public MonoBehaviour target; public string method; public double due; public float repeat; }
-        sealed class SceneLoad { public string name; public AsyncOperation op; public int frame; public bool additive; }
+        sealed class Invocation { public MonoBehaviour target; public string method; public double due; }
+        sealed class SceneLoad { public string name; public AsyncOperation op; public int frame; }
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> comps = new List<Component>();
@@ -334,12 +325,10 @@ namespace UnityEngine
         }
 
         // ---- Invoke and delayed Destroy (scaled time) ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat) =>
-            invokes.Add(new Invocation { target = mb, method = method, due = Time.timeD + Math.Max(0f, delay), repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour mb, string method, float delay) =>
+            invokes.Add(new Invocation { target = mb, method = method, due = Time.timeD + Math.Max(0f, delay) });
         internal static void CancelInvoke(MonoBehaviour mb, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.target, mb) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            invokes.Any(i => ReferenceEquals(i.target, mb) && (method == null || i.method == method));
 
         static void RunTimers()
         {
@@ -347,7 +336,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i)) continue;   // cancelled by an earlier one
                 if (i.target.IsDestroyed || i.target.doomed) { invokes.Remove(i); continue; }
-                if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 MethodInfo m = Methods(i.target.GetType(), i.method).FirstOrDefault(x => x.GetParameters().Length == 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.target.GetType().Name + "." + i.method + " couldn't be called.");
                 else Invoke(i.target, m, new object[0]);
@@ -374,7 +363,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-        internal static void StopCoroutine(MonoBehaviour mb, Coroutine co) { if (co != null && co.owner == mb) co.done = true; }
         internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (Coroutine co in coroutines) if (ReferenceEquals(co.owner, mb)) co.done = true;
@@ -505,7 +493,7 @@ namespace UnityEngine
         }
 
         // ---- scenes ----
-        internal static AsyncOperation RequestLoad(string name, bool async, bool additive)
+        internal static AsyncOperation RequestLoad(string name, bool async)
         {
             var op = new AsyncOperation();
             if (!Host.scenes.ContainsKey(name))
@@ -513,30 +501,26 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return op;
             }
-            if (!async && !inFrame) { LoadNow(name, additive); op.Complete(); return op; }
-            sceneLoads.Add(new SceneLoad { name = name, op = op, frame = async ? Time.frameCount : -1, additive = additive });
+            if (!async && !inFrame) { LoadNow(name); op.isDone = true; return op; }
+            sceneLoads.Add(new SceneLoad { name = name, op = op, frame = async ? Time.frameCount : -1 });
             return op;
         }
 
         static void ProcessSceneLoads()
         {
             foreach (SceneLoad s in sceneLoads.ToArray())
-            {
-                if (Time.frameCount > s.frame && s.op.allowSceneActivation)
+                if (Time.frameCount > s.frame)
                 {
                     sceneLoads.Remove(s);
-                    LoadNow(s.name, s.additive);
-                    s.op.Complete();
+                    LoadNow(s.name);
+                    s.op.isDone = true;
                 }
-                else s.op.progress = 0.9f;
-            }
         }
 
-        static void LoadNow(string name, bool additive)
+        static void LoadNow(string name)
         {
-            if (!additive)
-                foreach (GameObject go in objects.ToArray())
-                    if (!go.IsDestroyed && go.transform.parentRaw == null && !go.keepOnLoad) DestroyNow(go, true);
+            foreach (GameObject go in objects.ToArray())
+                if (!go.IsDestroyed && go.transform.parentRaw == null && !go.keepOnLoad) DestroyNow(go, true);
             Host.ActiveScene = name;
             Build(Host.scenes[name]);
         }
@@ -558,7 +542,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }   // only single loads are made
 
     public struct Scene
     {
@@ -567,10 +551,8 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName, false, false);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, false, mode == LoadSceneMode.Additive);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.RequestLoad(sceneName, true, false);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, true, mode == LoadSceneMode.Additive);
+        public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName, false);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, true);
         public static Scene GetActiveScene() => new Scene { name = Host.ActiveScene };
     }
 }

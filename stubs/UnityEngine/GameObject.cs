@@ -11,12 +11,7 @@ namespace UnityEngine
         internal bool activeSelfRaw = true;
         internal bool keepOnLoad;   // DontDestroyOnLoad (set on the root)
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool rect)
         {
             objName = name;
@@ -31,7 +26,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf => activeSelfRaw;
         public bool activeInHierarchy
         {
@@ -73,40 +67,24 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.IsDestroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.IsDestroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => InTree<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => InTree<T>(includeInactive).ToArray();
-        public T GetComponentInParent<T>()
+        public T GetComponentInChildren<T>() => InTree<T>().FirstOrDefault();
+        IEnumerable<T> InTree<T>()
         {
-            for (Transform t = transform; t != null; t = t.parentRaw)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-        IEnumerable<T> InTree<T>(bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy) yield break;
+            if (!activeInHierarchy) yield break;
             foreach (T c in GetComponents<T>()) yield return c;
             foreach (Transform child in transform.children.ToArray())
-                foreach (T c in child.gameObject.InTree<T>(includeInactive)) yield return c;
+                foreach (T c in child.gameObject.InTree<T>()) yield return c;
         }
 
-        // Calls the method on every MonoBehaviour of this object that has it (private too; a receiver may take
-        // no parameter); as in Unity, nothing is sent to an inactive object.
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value)
+        // Calls the method on every MonoBehaviour of this object that has it (private too); as in Unity,
+        // nothing is sent to an inactive object.
+        public void SendMessage(string methodName)
         {
             if (!activeInHierarchy) return;
             bool any = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && !c.IsDestroyed && Engine.CallMessage(c, methodName, value)) any = true;
+                if (c is MonoBehaviour && !c.IsDestroyed && Engine.CallMessage(c, methodName, null)) any = true;
             if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        // Unity's GameObject.Find (names only, no paths): the first active object of that name.
-        public static GameObject Find(string name) => Engine.LiveObjects().FirstOrDefault(g => g.objName == name && g.activeInHierarchy);
     }
 }

@@ -16,12 +16,9 @@ namespace UnityEngine
     {
         static string Text(object m) => m?.ToString() ?? "Null";
         public static void Log(object message) => Host.Write(Text(message), false);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Host.Write("Warning: " + Text(message), false);
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Host.Write("Error: " + Text(message), false);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception e) => Engine.LogException(e);
     }
 
     public class UnityException : Exception
@@ -57,102 +54,55 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute { public readonly string menuItem; public ContextMenu(string itemName) { menuItem = itemName; } }
 
-    // Kept in memory; written to Host.PrefsFile on Save() and Host.Quit(), read from it on first use and Host.Reset.
+    // Kept in memory as one JSON object of strings; written to Host.PrefsFile on Save() and Host.Quit(), read from
+    // it on first use and Host.Reset.
     public static class PlayerPrefs
     {
         internal static string file;
         internal static bool loaded;
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static Dictionary<string, string> values = new Dictionary<string, string>();
 
         internal static void Load()
         {
             if (loaded) return;
             loaded = true;
-            values.Clear();
-            if (string.IsNullOrEmpty(file) || !File.Exists(file)) return;
-            try { Read(File.ReadAllText(file)); }
-            catch (Exception e) when (e is JsonException || e is InvalidOperationException || e is KeyNotFoundException || e is FormatException)
-            {
-                values.Clear();
-                Debug.LogWarning("PlayerPrefs: unreadable " + file + " (" + e.Message + "), starting empty");
-            }
-        }
-        static void Read(string json)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(json))
-                foreach (JsonProperty p in doc.RootElement.EnumerateObject())
-                {
-                    JsonElement v = p.Value.GetProperty("v");
-                    switch (p.Value.GetProperty("t").GetString())
-                    {
-                        case "int": values[p.Name] = v.GetInt32(); break;
-                        case "float": values[p.Name] = v.GetSingle(); break;
-                        default: values[p.Name] = v.GetString(); break;
-                    }
-                }
+            values = string.IsNullOrEmpty(file) || !File.Exists(file) ? new Dictionary<string, string>()
+                : JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file));
         }
 
         public static void Save()
         {
             Load();
             if (string.IsNullOrEmpty(file)) return;
-            var buf = new MemoryStream();
-            using (var w = new Utf8JsonWriter(buf, new JsonWriterOptions { Indented = true }))
-            {
-                w.WriteStartObject();
-                foreach (var kv in values)
-                {
-                    w.WriteStartObject(kv.Key);
-                    switch (kv.Value)
-                    {
-                        case int i: w.WriteString("t", "int"); w.WriteNumber("v", i); break;
-                        case float f: w.WriteString("t", "float"); w.WriteNumber("v", f); break;
-                        default: w.WriteString("t", "string"); w.WriteString("v", (string)kv.Value); break;
-                    }
-                    w.WriteEndObject();
-                }
-                w.WriteEndObject();
-            }
-            string dir = Path.GetDirectoryName(Path.GetFullPath(file));
-            Directory.CreateDirectory(dir);
-            File.WriteAllBytes(file, buf.ToArray());
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
+            File.WriteAllText(file, JsonSerializer.Serialize(values, new JsonSerializerOptions
+                { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         }
 
-        static T Get<T>(string key, T fallback) { Load(); return values.TryGetValue(key, out object v) && v is T t ? t : fallback; }
-        static void Set(string key, object value) { Load(); values[key] = value; }
-
         public static bool HasKey(string key) { Load(); return values.ContainsKey(key); }
-        public static string GetString(string key) => Get(key, "");
-        public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
-        public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key) => Get(key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
-        public static void SetFloat(string key, float value) => Set(key, value);
+        public static string GetString(string key) { Load(); return values.TryGetValue(key, out string v) ? v : ""; }
+        public static void SetString(string key, string value) { Load(); values[key] = value ?? ""; }
     }
 
     // Unity's rules: the serialized fields of [Serializable] classes and structs (Serialization.Fields), not
     // properties; enums as numbers; arrays and List<T>; Unity Objects as {"instanceID":n} (not read back).
     public static class JsonUtility
     {
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             var buf = new MemoryStream();
-            using (var w = new Utf8JsonWriter(buf, new JsonWriterOptions { Indented = prettyPrint }))
+            using (var w = new Utf8JsonWriter(buf))
                 WriteObject(w, obj, 0);
             return Encoding.UTF8.GetString(buf.ToArray());
         }
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
+        public static T FromJson<T>(string json)
         {
-            if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
-            object obj = Activator.CreateInstance(type, true);
+            if (string.IsNullOrEmpty(json)) return default;
+            object obj = Activator.CreateInstance(typeof(T), true);
             using (JsonDocument doc = Parse(json)) ReadObject(doc.RootElement, ref obj, 0);
-            return obj;
+            return (T)obj;
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
@@ -234,27 +184,27 @@ namespace UnityEngine
             {
                 if (t.IsEnum)
                 {
-                    if (v.ValueKind == JsonValueKind.Number) { value = Enum.ToObject(t, v.GetInt64()); return true; }
-                    if (v.ValueKind == JsonValueKind.String) { value = Enum.Parse(t, v.GetString(), true); return true; }
-                    return false;
+                    if (v.ValueKind != JsonValueKind.Number) return false;
+                    value = Enum.ToObject(t, v.GetInt64());
+                    return true;
                 }
                 switch (Type.GetTypeCode(t))
                 {
                     case TypeCode.Boolean:
-                        if (v.ValueKind == JsonValueKind.True || v.ValueKind == JsonValueKind.False) { value = v.GetBoolean(); return true; }
-                        if (v.ValueKind == JsonValueKind.Number) { value = v.GetDouble() != 0; return true; }
-                        return false;
+                        if (v.ValueKind != JsonValueKind.True && v.ValueKind != JsonValueKind.False) return false;
+                        value = v.GetBoolean();
+                        return true;
                     case TypeCode.String:
-                        value = v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.Null ? "" : v.GetRawText();
+                        if (v.ValueKind != JsonValueKind.String) return false;
+                        value = v.GetString();
                         return true;
                     case TypeCode.Char: case TypeCode.SByte: case TypeCode.Byte: case TypeCode.Int16: case TypeCode.UInt16:
                     case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64: case TypeCode.UInt64:
                     case TypeCode.Single: case TypeCode.Double:
-                        double d = v.ValueKind == JsonValueKind.Number ? v.GetDouble()
-                            : v.ValueKind == JsonValueKind.String ? double.Parse(v.GetString(), CultureInfo.InvariantCulture) : double.NaN;
-                        if (double.IsNaN(d) && v.ValueKind != JsonValueKind.String) return false;
+                        if (v.ValueKind != JsonValueKind.Number) return false;
+                        double d = v.GetDouble();
                         value = t == typeof(float) ? (float)d : t == typeof(double) ? d
-                            : v.ValueKind == JsonValueKind.Number && v.TryGetInt64(out long l) ? Convert.ChangeType(l, t) : Convert.ChangeType(Math.Truncate(d), t);
+                            : v.TryGetInt64(out long l) ? Convert.ChangeType(l, t) : Convert.ChangeType(Math.Truncate(d), t);
                         return true;
                 }
                 if (typeof(Object).IsAssignableFrom(t)) return false;   // references are not read back
@@ -274,7 +224,7 @@ namespace UnityEngine
                 value = obj;
                 return true;
             }
-            catch (Exception ex) when (ex is FormatException || ex is OverflowException || ex is InvalidCastException || ex is ArgumentException)
+            catch (Exception ex) when (ex is OverflowException || ex is InvalidCastException)
             {
                 return false;
             }

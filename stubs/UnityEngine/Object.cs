@@ -54,7 +54,6 @@ namespace UnityEngine
         // ---- Find ----
         public static T FindObjectOfType<T>() where T : Object => FindAll<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindAll<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => FindAll<Object>().FirstOrDefault(type.IsInstanceOfType);
 
         // Active scene objects (and their components, enabled or not) in creation order.
         static IEnumerable<T> FindAll<T>() where T : Object
@@ -77,26 +76,20 @@ namespace UnityEngine
             Engine.Activate(clone);
             return clone;
         }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-        {
-            T clone = (T)Clone(original);
-            Transform src = Root(original)?.transform, dst = Root(clone)?.transform;
-            if (src != null && dst != null)
-            {
-                if (instantiateInWorldSpace) { dst.position = src.position; dst.rotation = src.rotation; }
-                dst.SetParentRaw(parent, instantiateInWorldSpace);
-            }
-            Engine.Activate(clone);
-            return clone;
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        // The clone keeps the original's local values under the parent.
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             T clone = (T)Clone(original);
             Transform dst = Root(clone)?.transform;
-            if (dst != null) { dst.SetParentRaw(parent, false); dst.position = position; dst.rotation = rotation; }
+            if (dst != null) dst.SetParentRaw(parent, false);
+            Engine.Activate(clone);
+            return clone;
+        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Object clone = Clone(original);
+            Transform dst = Root(clone)?.transform;
+            if (dst != null) { dst.position = position; dst.rotation = rotation; }
             Engine.Activate(clone);
             return clone;
         }
@@ -132,7 +125,6 @@ namespace UnityEngine
             map[st] = dt;
             if (parent != null) dt.SetParentRaw(parent, false);
             dt.localPosition = st.localPosition; dt.localRotation = st.localRotation; dt.localScale = st.localScale;
-            if (st is RectTransform sr) ((RectTransform)dt).sizeDelta = sr.sizeDelta;
             foreach (Component c in src.components.ToArray())
             {
                 if (c is Transform || c.IsDestroyed) continue;

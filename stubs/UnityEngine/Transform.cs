@@ -1,13 +1,12 @@
 // Stand-in for Unity's Transform and RectTransform: a parent/child hierarchy with local values and
 // world values derived from them (no rendering); see README.md.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentRaw;
         internal List<Transform> children = new List<Transform>();
@@ -31,9 +30,8 @@ namespace UnityEngine
         // Product of the scales up the chain (rotations ignored).
         public Vector3 lossyScale => parentRaw == null ? localScale : Vector3.Scale(parentRaw.lossyScale, localScale);
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -48,28 +46,17 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRotation * q;
-            else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
         public void Translate(Vector3 translation, Space relativeTo) =>
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
-        public void LookAt(Transform target) => LookAt(target.position);
 
         // ---- hierarchy ----
         public Transform parent { get => parentRaw; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.parentRaw != null) t = t.parentRaw; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRaw) if (t == p) return true; return false; }
 
         // A direct child by name, or a path "a/b/c" below this transform.
@@ -133,6 +120,5 @@ namespace UnityEngine
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
         public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
     }
 }
