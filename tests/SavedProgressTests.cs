@@ -4,20 +4,20 @@ using Xunit;
 public class SavedProgressTests
 {
     [Fact]
-    public void CoinsVolumeMapsAndBuildingsComeBackAfterAQuitAndANewStart()
+    public void CoinsVolumeTutorialAndABoughtMapComeBackAfterAQuitAndANewStart()
     {
         using var game = new TestGame();
         Assert.True(PlayerPrefs.HasKey(KeyID.AssetStatus.ToString()));   // the first launch saved the defaults
-        game.Do("wait 0.1", "click ButtonClaim", "wait 1", "click ButtonSetting", "wait 0.5", "set MusicSlider 2");
-        Assert.Equal(525, game.Coins);
+        GameDataManager.s_Instance.SaveIsTutorialCompleted();
+        game.Do("wait 0.1", "click ButtonClaim", "wait 1", "click ButtonSetting", "wait 0.5", "set MusicSlider 2",
+                "click ButtonBack", "wait 0.5", "click ButtonPlay", "wait 1", "click ItemMap(Clone)/ButtonPlay#1", "click ButtonYes");
+        Assert.Equal(225, game.Coins);
 
         game.Restart();
 
-        Assert.Equal(525, game.Coins);
         Assert.Equal(2f, (float)GameDataManager.s_Instance.GetMusic());
-        string screen = game.Do("screen");
-        Assert.Contains("text Coins: \"525\"", screen);
-        Assert.Contains("building SmallHouse(Clone)", screen);
-        Assert.True(GameDataManager.s_Instance.GetMapList()[0].isBought);
+        Assert.True(GameDataManager.s_Instance.GetIsTutorialCompleted());
+        Assert.True(GameDataManager.s_Instance.GetMapList()[1].isBought);
+        Assert.Contains("text Coins: \"225\"", game.Do("screen"));
     }
 }
