@@ -180,7 +180,7 @@ public static class Scenes
         shop.cameraShop.enabled = false;
         shop.cameraShop.transform.localPosition = new Vector3(15, 10, -30);
         shop.cameraShop.transform.rotation = Quaternion.Euler(15, 0, 0);
-        shop.layerMask = (int)CurrentLayer.UI;
+        shop.layerMask = 1 << (int)CurrentLayer.UI;
         TransportID[] shown = { (TransportID)0, (TransportID)1, (TransportID)23 };
         shop.listCar = Array.ConvertAll(shown, id => Vehicle(id, stage.transform).gameObject);
         return panel;

@@ -35,7 +35,7 @@ public class CarShop : MonoBehaviour
 			car.transform.localPosition = new Vector3(i * xOffset, 0f, 0f);
 			car.transform.rotation = Quaternion.Euler(0, 35, 0);
 			car.transform.localScale = startObjScale;
-			car.layer = layerMask;
+			car.layer = (int)Mathf.Log(layerMask.value, 2);
 			car.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionY;
 			car.GetComponent<CarMovementController>().enabled = false;
 			car.SetActive(true);

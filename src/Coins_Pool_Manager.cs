@@ -53,7 +53,7 @@ public class Coins_Pool_Manager : MonoBehaviour {
     }
 
     CarMovementController c = other.GetComponent<CarMovementController>();
-    if (c.isAccelerationMax) {
+    if (!c || c.isAccelerationMax) {
       return;
     }
     c.AccelerateMax();
@@ -75,7 +75,7 @@ public class Coins_Pool_Manager : MonoBehaviour {
       }
 
       int rate = UnityEngine.Random.Range(0, MAX_COIN_SPAWN_RATE);
-      if (rate == 0 && c.isAccelerationMax) {
+      if (rate == 0 && c && c.isAccelerationMax) {
         Spawn(new Vector3(c.posRayBack.x,POS_Y_COIN, c.posRayBack.z));
       }
     }

@@ -71,11 +71,12 @@ public class Game_Control : MonoBehaviour
         Ray ray = Camera.main.ScreenPointToRay(pos);
         if (Physics.Raycast(ray, out hit, 1000f, layerMark))
         {
-            // A hit on any other layer in layerMark returns without touching this finger's state.
-            if (hit.collider.gameObject.layer != Global_Layers.Ground) return;
+            // A hit on any other layer in layerMark clears this finger's selection and returns.
+            if (hit.collider.gameObject.layer != Global_Layers.Ground) { SelectCars[fingerID] = null; return; }
             // First time detect
             m_TimeStartList[fingerID] = Time.time;
             m_PrevTouchList[fingerID] = new Vector3(hit.point.x, 0.0f, hit.point.z);
+            m_CurrentTouchList[fingerID] = m_PrevTouchList[fingerID];
 
             // Picks the active car nearest the touch; 2000 only seeds the search. A nearest car
             // farther than Auto_Find_Range is rejected.
@@ -139,10 +140,10 @@ public class Game_Control : MonoBehaviour
         // Cancel un-selected car
         if (SelectCars[ID] == null) return;
         CarMovementController carMovementScipt = carMovement[ID];
-        // m_Distance is one field shared by all fingers and is set only in ProcessDrag. A release
-        // at or below detectMinRange counts as a tap and slows the car unless it is already
-        // slowed.
-        if (m_Distance <= detectMinRange)
+        // The distance is this finger's, from its start point to its last drag point (the start
+        // point itself when it did not drag). A release at or below detectMinRange counts as a
+        // tap and slows the car unless it is already slowed.
+        if (Vector3.Distance(m_CurrentTouchList[ID], m_PrevTouchList[ID]) * 10 <= detectMinRange)
         {
             if (!carMovementScipt.isSlow)
             {

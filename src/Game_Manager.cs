@@ -99,7 +99,7 @@ public class Game_Manager : MonoBehaviour {
   }
   
   void OnApplicationPause(bool pauseStatus) {
-    if (pauseStatus == true && Global_Settings.s_GameStatus == GameStatus.Pause) {
+    if (pauseStatus == true && Global_Settings.s_GameStatus == GameStatus.Playing) {
       GamePause();
     }
   }

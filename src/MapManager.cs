@@ -72,13 +72,14 @@ public class MapManager : MonoBehaviour {
     int m_MinCarSpawn = 40;
     int m_MaxCarSpawn = 50;
     int m_RandSpawnTank = 40;
+    System.Action<Component, object> m_OnGameStatus, m_OnDeactive;
     void OnEnable () {
         s_Instance = this;
         Camera.main.orthographicSize = cameraSizes[0];
         m_RandSpawnTank = Random.Range (m_MinCarSpawn, m_MaxCarSpawn);
 
-        this.RegisterListener (EventID.GameStatus, (sender, param) => Reset ((GameStatus) param));
-        this.RegisterListener (EventID.Deactive, (sender, param) => StopSpawning());
+        this.RegisterListener (EventID.GameStatus, m_OnGameStatus = (sender, param) => Reset ((GameStatus) param));
+        this.RegisterListener (EventID.Deactive, m_OnDeactive = (sender, param) => StopSpawning());
 
     }
 
@@ -217,6 +218,8 @@ public class MapManager : MonoBehaviour {
         }
     }
     void OnDisable () {
+        this.RemoveListener (EventID.GameStatus, m_OnGameStatus);
+        this.RemoveListener (EventID.Deactive, m_OnDeactive);
         StopAllCoroutines ();
         s_Instance = null;
     }

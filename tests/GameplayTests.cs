@@ -138,6 +138,15 @@ public class GameplayTests
         game.Do(Swipe(c, 3.5f), "wait 0.2");     // 35 x 3 over the start speed
         Assert.InRange(c.NewSpeed, 120, 130);
         c = Next(game);
+        Vector2 at = Camera.main.WorldToScreenPoint(c.transform.position);
+        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended })   // a quick tap, down and up in two frames
+        {
+            Input.SetTouches(new Touch { fingerId = 0, position = at, phase = phase });
+            Host.Frame();
+        }
+        Input.SetTouches();
+        Assert.Equal(0, c.NewSpeed);
+        c = Next(game);
         game.Do(Swipe(c, 2.5f), "wait 0.2");     // too short: a tap
         Assert.Equal(0, c.NewSpeed);
     }

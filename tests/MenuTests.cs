@@ -155,7 +155,7 @@ public class MenuTests
         CarShop shop = TestGame.Find<CarShop>();
         Assert.True(shop.cameraShop.enabled);
         var points = shop.listCar.Select(c => shop.cameraShop.WorldToViewportPoint(c.transform.position)).ToList();
-        Assert.All(shop.listCar, c => Assert.True(c.activeInHierarchy && !c.GetComponent<CarMovementController>().enabled));
+        Assert.All(shop.listCar, c => Assert.True(c.activeInHierarchy && !c.GetComponent<CarMovementController>().enabled && c.layer == (int)CurrentLayer.UI));
         Assert.All(points, p => Assert.True(p.x > 0 && p.x < 1 && p.y > 0 && p.y < 1 && p.z > 0));
         Assert.True(points[0].x < points[1].x && points[1].x < points[2].x);
     }

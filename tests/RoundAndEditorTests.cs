@@ -99,6 +99,9 @@ public class RoundAndEditorTests
         Assert.Contains("button ButtonPause", game.Do("wait 1", "screen"));
         Assert.Equal(GameStatus.Playing, Status);
         Assert.Equal(1, Time.timeScale);
+        Host.Pause(true);   // sent to the background in play: paused the same way
+        Assert.Contains("panel UI_Setting", game.Do("screen"));
+        Assert.Equal((GameStatus.Pause, 0f), (Status, Time.timeScale));
     }
 
     [Fact]

@@ -12,8 +12,8 @@ namespace ObserverFramework
     }
 
     /// <summary>
-    /// One dispatcher for the whole game, kept across scene loads. Owners never remove their
-    /// listeners, so a listener whose behaviour has been destroyed is dropped instead of called.
+    /// One dispatcher for the whole game, kept across scene loads. Owners need not remove their
+    /// listeners: a listener whose behaviour has been destroyed is dropped instead of called.
     /// </summary>
     public class EventDispatcher
     {

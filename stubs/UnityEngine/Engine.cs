@@ -39,6 +39,7 @@ namespace UnityEngine
             Engine.Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
         }
+        public static void Pause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);   // the app goes to or comes back from the background
 
         public static void Reset()
         {

@@ -216,6 +216,7 @@ namespace UnityEngine
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
         public static int RoundToInt(float f) => (int)Math.Round(f);
+        public static float Log(float f, float p) => (float)Math.Log(f, p);
 
         internal static string F1(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
     }
