@@ -206,6 +206,7 @@ public class FacebookManager : MonoBehaviour
         wwwForm = new WWWForm();
         wwwForm.AddBinaryData("image", screenshot, "Screenshot.jpg");
 
+        Destroy(imageShare.texture);
         imageShare.texture = tex;
         // Shutter sound
         shutter.SetActive (true);
@@ -273,7 +274,10 @@ public class FacebookManager : MonoBehaviour
         {
             Debug.Log("Success login");
             if (m_IsCallingShare)
+            {
+                m_IsCallingShare = false;
                 ShareScreenshot();
+            }
         }
         else
         {

@@ -88,6 +88,9 @@ public class UI_ReviewMap : MonoBehaviour
     }
     bool m_IsOverlayUI = false;
     bool isOverlay(){
+        if(UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()){
+            return true;
+        }
         for(int i=0;i<Input.touches.Length;i++){
             if(UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(i).fingerId)){
                 return true;

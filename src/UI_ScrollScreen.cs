@@ -43,7 +43,7 @@ public class UI_ScrollScreen : MonoBehaviour {
 
     public void Scrollrect_to_right()
     {
-        ScrRect.horizontalNormalizedPosition += 1;
+        ScrRect.horizontalNormalizedPosition = 1;
         Scrollrect_litmit_detect();
     }
 

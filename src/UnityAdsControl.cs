@@ -50,7 +50,7 @@ public class UnityAdsControl : MonoBehaviour {
         string zone = "rewardedVideo";
         var options = new ShowOptions { resultCallback = AdCallbackhandler };
 
-        if (Advertisement.IsReady())
+        if (Advertisement.IsReady(zone))
         {
             Advertisement.Show(zone, options);
         }else{
@@ -60,7 +60,7 @@ public class UnityAdsControl : MonoBehaviour {
 
     public bool isReadyAdsVideo()
     {
-        return Advertisement.IsReady();
+        return Advertisement.IsReady("rewardedVideo");
     }
 	void AdCallbackhandler(ShowResult result)
 	{

@@ -20,7 +20,7 @@ namespace UnityEngine.Advertisements
 
         static Advertisement() { Host.Resetting += () => NextResult = null; }
 
-        public static bool IsReady() { return true; }
+        public static bool IsReady(string placementId) { return true; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {

@@ -107,6 +107,7 @@ namespace UnityEngine.EventSystems
         // Host-facing: set while the pointer being fed is over a UI element (nothing is laid out here).
         public bool pointerOverUI;
 
+        public bool IsPointerOverGameObject() { return pointerOverUI; }
         public bool IsPointerOverGameObject(int pointerId) { return pointerOverUI; }
 
         void OnEnable() { s_Enabled.Remove(this); s_Enabled.Add(this); }
