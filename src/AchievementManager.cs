@@ -93,7 +93,7 @@ public class AchievementManager : MonoBehaviour {
 		// The reward is read at the current index, so this and the coin update must stay before
 		// the increment.
 		NotifyAchievement.s_Instance.SetNotifyRecieve (achievement.pointReward[achievement.achievementData.indexRecive]);
-		int coin = (int)GameDataManager.s_Instance.GetCoin ();
+		int coin = GameDataManager.s_Instance.GetCoin ();
 		coin += achievement.pointReward [achievement.achievementData.indexRecive];
 		Game_Manager.sInstance.ChangeCoinValue (coin);
 		achievement.achievementData.indexRecive ++;

@@ -127,7 +127,7 @@ public class CarMovementController : TransportObject
 		
 
 		m_Body.mass = m_BoxCollider.size.x * m_BoxCollider.size.y * m_BoxCollider.size.z *
-			(float)(MASS_RATIO);
+			MASS_RATIO;
 		m_Body.drag = 0.0f;
 		m_Body.angularDrag = 0.0f;
 

@@ -19,10 +19,10 @@ public class DailyRewardManager : UI_PanelCommon
 	{
 		Invoke("EffectCoinBag", 2.5f);
 
-		rewardMoney = (int)GameDataManager.s_Instance.GetDailyReward();
+		rewardMoney = GameDataManager.s_Instance.GetDailyReward();
 		textDailyReward.text = rewardMoney.ToString();
 
-		currentCoin = rewardMoney + (int)GameDataManager.s_Instance.GetCoin();
+		currentCoin = rewardMoney + GameDataManager.s_Instance.GetCoin();
 	}
 
 	public void UpdateDailyReward()

@@ -310,7 +310,7 @@ public class Game_Manager : MonoBehaviour {
   }
 
   private void ShowMap() {
-    GameObject currentMap = Instantiate(listMap[(int)ChooseMapManager.s_MapSelectedID], Vector3.zero, Quaternion.identity) as GameObject;
+    GameObject currentMap = Instantiate(listMap[(int)ChooseMapManager.s_MapSelectedID], Vector3.zero, Quaternion.identity);
     currentMap.SetActive(true);
     for (int i = 0; i < GameDataManager.s_Instance.mapMergedModel.Length; i++) {
       GameDataManager.s_Instance.mapMergedModel[i].SetActive(false);

@@ -98,7 +98,7 @@ public class Manager_Pool : MonoBehaviour {
 
     // Pooling pieces
     for (int i = 0; i < copyPoolPieces; i++) {
-      GameObject g = Instantiate(firstPiece) as GameObject;
+      GameObject g = Instantiate(firstPiece);
 
       g.transform.SetParent(parentOfPieces);
       g.SetActive(false);
@@ -116,7 +116,7 @@ public class Manager_Pool : MonoBehaviour {
 
     // Pooling particle
     for (int i = 0; i < copyPoolItem; i++) {
-      GameObject g = Instantiate(particle) as GameObject;
+      GameObject g = Instantiate(particle);
 
       g.transform.SetParent(parentOfItem);
       g.SetActive(false);
@@ -130,7 +130,7 @@ public class Manager_Pool : MonoBehaviour {
 
     // Pooling wheel
     for (int i = 0; i < copyPoolItem; i++) {
-      GameObject g = Instantiate(wheel) as GameObject;
+      GameObject g = Instantiate(wheel);
 
       g.transform.SetParent(parentOfItem);
       g.SetActive(false);
@@ -165,7 +165,7 @@ public class Manager_Pool : MonoBehaviour {
     p.name = carListCopy[idx].name;
     // Pooling cars
     for (int i = 0; i < CopyPoolForEachCar; i++) {
-      GameObject g = Instantiate(carListCopy[idx].gameObject) as GameObject;
+      GameObject g = Instantiate(carListCopy[idx].gameObject);
       g.transform.SetParent(transform);
       g.SetActive(false);
       p.objectList.Add(g);

@@ -6,7 +6,7 @@ public class SettingCamera : MonoBehaviour {
         float width = Screen.width;
         float height = Screen.height;
         float targetAspect = 1.7786666f;
-        float windowAspect = (float) width / (float) height;
+        float windowAspect = width / height;
         if (Mathf.Abs (targetAspect - windowAspect) < 0.01) {
             return;
         }

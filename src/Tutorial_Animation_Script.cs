@@ -141,7 +141,7 @@ public class Tutorial_Animation_Script : MonoBehaviour
 		CancelInvoke();
 
 		// Covers the path where Text_ComeOn never ran.
-		if (!(bool)GameDataManager.s_Instance.GetIsTutorialCompleted())
+		if (!GameDataManager.s_Instance.GetIsTutorialCompleted())
 		{
 			GameDataManager.s_Instance.SaveIsTutorialCompleted();
 		}

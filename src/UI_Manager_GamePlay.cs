@@ -77,7 +77,7 @@ public class UI_Manager_GamePlay : MonoBehaviour
 
 		// Players who finished the tutorial go straight to the countdown. Others get the tutorial,
 		// whose PlayGame enables the countdown later.
-		if ( (bool)GameDataManager.s_Instance.GetIsTutorialCompleted() )
+		if ( GameDataManager.s_Instance.GetIsTutorialCompleted() )
 		{
 			this.PostEvent(EventID.GameStatus, GameStatus.CountDown);
 

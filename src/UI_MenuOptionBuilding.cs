@@ -35,7 +35,7 @@ public class UI_MenuOptionBuilding : MonoBehaviour
 		// to ID 28.
 		for (int iIndex = 1; iIndex < 28; iIndex++) 
 		{
-			ItemBuilding itemNew = (ItemBuilding) Object.Instantiate(itemFirst, itemFirst.transform );
+			ItemBuilding itemNew = Object.Instantiate(itemFirst, itemFirst.transform );
 			itemNew.buildingID = (BuildingID)System.Enum.ToObject(typeof(BuildingID), iIndex + 1);
 			
 			buildingData = UI_ReviewMap.s_Instance.buildingDataList[iIndex];

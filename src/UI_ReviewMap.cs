@@ -271,8 +271,8 @@ public class UI_ReviewMap : MonoBehaviour
    }
 
    public void SellBuilding(){
-        int goal = (int)GameDataManager.s_Instance.GetCoin();
-        goal += (int)(buildingDataList[(int)m_BuildingSelected.buildingID-1].price/2);
+        int goal = GameDataManager.s_Instance.GetCoin();
+        goal += buildingDataList[(int)m_BuildingSelected.buildingID-1].price/2;
         GoogleAnalyticsV4.instance.LogEvent(LogCategoly.GamePlay.ToString(), "Sell Building", buildingDataList[(int)m_BuildingSelected.buildingID-1].name, 1);
         if (isRotate)
         {
@@ -338,8 +338,8 @@ public class UI_ReviewMap : MonoBehaviour
         changeColorGround.SetActive(false);
     }
     public void BuyBuilding(BuildingID buildingID){
-        int goal = (int)GameDataManager.s_Instance.GetCoin();
-        int costBuilding = (int)buildingDataList[(int)buildingID - 1].price;
+        int goal = GameDataManager.s_Instance.GetCoin();
+        int costBuilding = buildingDataList[(int)buildingID - 1].price;
         goal -= costBuilding;
         Game_Manager.sInstance.ChangeCoinValue(goal);
 
@@ -354,8 +354,8 @@ public class UI_ReviewMap : MonoBehaviour
     }
 
     public void ShowBuildingDemo(BuildingID buildingID){
-        int goal = (int)GameDataManager.s_Instance.GetCoin();
-        int costBuilding = (int)buildingDataList[(int)buildingID - 1].price;
+        int goal = GameDataManager.s_Instance.GetCoin();
+        int costBuilding = buildingDataList[(int)buildingID - 1].price;
         if(goal >= costBuilding){
             GoogleAnalyticsV4.instance.LogEvent(LogCategoly.Click.ToString(), "Buy Building ", "Enough coin", 1);
             GoogleAnalyticsV4.instance.LogEvent(LogCategoly.GamePlay.ToString(), "Buy Building", buildingDataList[(int)buildingID-1].name, 1);

@@ -85,9 +85,9 @@ namespace UnityEngine
             Engine.Activate(clone);
             return clone;
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            Object clone = Clone(original);
+            T clone = (T)Clone(original);
             Transform dst = Root(clone)?.transform;
             if (dst != null) { dst.position = position; dst.rotation = rotation; }
             Engine.Activate(clone);
