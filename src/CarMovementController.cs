@@ -102,7 +102,7 @@ public class CarMovementController : TransportObject
 		float dist = HITPOINT_DISTANCE;
 		float distFromCenter = height / 2 - dist;
 
-		if(m_Capsule.Length < 2 && (int)transportData.transportID < 21)
+		if(m_Capsule.Length < 2 && transportData.transportID < TransportID.Tank)
 		{
 			Debug.Log("Auto create capsule collider for vehicle");
 			for(int i = m_Capsule.Length; i < 2; i++)

@@ -10,7 +10,7 @@ public class ChooseMapManager : MonoBehaviour
     public static ChooseMapManager s_Instance;
 
     [SerializeField]
-    int amountMap = 4;
+    int amountMap = GlobalConstants.AMOUNT_MAP;
 
     public List<ItemMap> itemMapList;
 
@@ -74,7 +74,7 @@ public class ChooseMapManager : MonoBehaviour
 
         } else if (currentC >= itemMap.mapData.price) {
             if (!GameDataManager.s_Instance.GetIsTutorialCompleted ()) {
-                PopupManager.s_Instance.ShowPopup ("Please complete tutorial first", PopupCategory.Non);
+                PopupManager.s_Instance.ShowPopup (GlobalConstants.NEED_COMPLETE_TUTORIAL, PopupCategory.Non);
                 return;
             }
 
@@ -84,12 +84,12 @@ public class ChooseMapManager : MonoBehaviour
             Game_Manager.sInstance.ChangeCoinValue (currentC);
             itemMap.mapData.isBought = true;
             itemMap.imageLock.sprite = spritePlay;
-            itemMap.textInButton.text = "Edit Map";
+            itemMap.textInButton.text = GlobalConstants.VIEW_MAP;
             itemMap.imageButton.color = UI_UIManager.s_Instance.boughtButton;
             LoadData();
 
         } else {
-            PopupManager.s_Instance.ShowPopup ("<size=35>Not enough coin!</size>", PopupCategory.NotEnoughCoin);
+            PopupManager.s_Instance.ShowPopup (GlobalConstants.NOT_ENOUGH_COIN, PopupCategory.NotEnoughCoin);
         }
     }
 
@@ -102,7 +102,7 @@ public class ChooseMapManager : MonoBehaviour
             StartCoroutine (LoadScene (_itemMap.mapData.mapID));
         } else {
             if (!GameDataManager.s_Instance.GetIsTutorialCompleted ()) {
-                PopupManager.s_Instance.ShowPopup ("Please complete tutorial first", PopupCategory.Non);
+                PopupManager.s_Instance.ShowPopup (GlobalConstants.NEED_COMPLETE_TUTORIAL, PopupCategory.Non);
                 return;
             }
             PopupManager.s_Instance.ShowRequest (BuyAction);

@@ -45,7 +45,7 @@ public enum KeyID
 }
 
 /// <summary>
-/// Index into the achievement list. Game_Manager reads entry 2 as the score levels, so HighScore is 2.
+/// Index into the achievement list.
 /// </summary>
 public enum AchievementID
 {

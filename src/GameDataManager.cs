@@ -59,7 +59,7 @@ public class GameDataManager : MonoBehaviour
     {
         // "FirstBlood" is only written in Start, which runs after this Awake. So on a first launch
         // the serialized default status is saved as is, and nothing is loaded.
-        if (!ObscuredPrefs.HasKey("FirstBlood"))
+        if (!ObscuredPrefs.HasKey(GlobalConstants.KEY_FIST_LOAD))
         {
             SaveAll();
             return;
@@ -90,7 +90,7 @@ public class GameDataManager : MonoBehaviour
             transportIndex = (int)transportID;
             // Transport IDs above 21 sit one slot lower in transportList. For example, ID 23 sets
             // entry 22, and IDs 0 to 21 map one to one.
-            if ((int)transportID > 21)
+            if (transportID > TransportID.Tank)
             {
                 transportIndex--;
             }
@@ -122,10 +122,10 @@ public class GameDataManager : MonoBehaviour
     void Start()
     {
         // Logged once per install, because the key is set right after the event.
-        if (!ObscuredPrefs.HasKey("FirstBlood"))
+        if (!ObscuredPrefs.HasKey(GlobalConstants.KEY_FIST_LOAD))
         {
             GoogleAnalyticsV4.instance.LogEvent(LogCategoly.Event.ToString(), "Play ", "First Blood", 1);
-            ObscuredPrefs.SetString("FirstBlood", "FirstBlood");
+            ObscuredPrefs.SetString(GlobalConstants.KEY_FIST_LOAD, "FirstBlood");
         }
     }
 

@@ -83,7 +83,7 @@ public class Game_Manager : MonoBehaviour {
     currentCoin = GameDataManager.s_Instance.GetCoin();
     UpdateText(Text_Coins, currentCoin);
     ShowMap();
-    listScoreLevel = GameDataManager.s_Instance.GetAchievementList()[2].pointLevel;
+    listScoreLevel = GameDataManager.s_Instance.GetAchievementList()[(int)AchievementID.HighScore].pointLevel;
 
   }
 

@@ -74,7 +74,7 @@ public class Manager_Pool : MonoBehaviour {
 
     for (int i = 0; i < carList.Length; i++) {
       idx = (int)carList[i].transportData.transportID;
-      if (idx > 21) {
+      if (idx > (int)TransportID.Tank) {
         idx -= 1;
       }
       carListCopy[idx] = carList[i];
@@ -156,7 +156,7 @@ public class Manager_Pool : MonoBehaviour {
   // instance car
   public void Instance(TransportData transportData) {
     int idx = (int)transportData.transportID;
-    if (idx > 21) {
+    if (idx > (int)TransportID.Tank) {
       idx -= 1;
     }
     carListCopy[idx].transportData = transportData;
@@ -171,7 +171,7 @@ public class Manager_Pool : MonoBehaviour {
       p.objectList.Add(g);
     }
 
-    if ((int)transportData.transportID > 21) {
+    if (transportData.transportID > TransportID.Tank) {
       boatPool.Add(p);
       return;
     }

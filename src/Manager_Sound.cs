@@ -17,8 +17,8 @@ public class Manager_Sound : MonoBehaviour {
         }
     }
     void Start () {
-        ConfigAudio (GameDataManager.s_Instance.GetMusic (), "Music Volume");
-        ConfigAudio (GameDataManager.s_Instance.GetSFX (), "SFX Volume");
+        ConfigAudio (GameDataManager.s_Instance.GetMusic (), GlobalConstants.MUSIC);
+        ConfigAudio (GameDataManager.s_Instance.GetSFX (), GlobalConstants.SFX);
         topMenuBGM.Play ();
     }
     public  void Game_Menu_Music () {

@@ -33,7 +33,7 @@ public class UI_MenuOptionBuilding : MonoBehaviour
 		
 		// Creates 27 copies, so item index i maps to BuildingID i + 1; for example, index 27 maps
 		// to ID 28.
-		for (int iIndex = 1; iIndex < 28; iIndex++) 
+		for (int iIndex = 1; iIndex < GlobalConstants.AMOUNT_BUILDING; iIndex++) 
 		{
 			ItemBuilding itemNew = Object.Instantiate(itemFirst, itemFirst.transform );
 			itemNew.buildingID = (BuildingID)System.Enum.ToObject(typeof(BuildingID), iIndex + 1);

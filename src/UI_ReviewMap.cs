@@ -366,7 +366,7 @@ public class UI_ReviewMap : MonoBehaviour
             UI_Manager_GamePlay.s_Instance.ui_GamePlay_PanelBuy.ShowAnimaton();
         }else{
             GoogleAnalyticsV4.instance.LogEvent(LogCategoly.Click.ToString(), "Buy Building ", "Not enough coin", 1);
-            PopupManager.s_Instance.ShowPopup("<size=35>Not enough coin!</size>", PopupCategory.NotEnoughCoin);
+            PopupManager.s_Instance.ShowPopup(GlobalConstants.NOT_ENOUGH_COIN, PopupCategory.NotEnoughCoin);
         }
     }
     public void HideBuildingDemo(){

@@ -28,18 +28,18 @@ public class UI_Setting_Gameplay : UI_PanelCommon
     public void ChangeValueMusic()
     {
         GameDataManager.s_Instance.SaveMusic(slideMusic.value);
-        Manager_Sound.s_Instance.ConfigAudio(slideMusic.value, "Music Volume");
+        Manager_Sound.s_Instance.ConfigAudio(slideMusic.value, GlobalConstants.MUSIC);
     }
     
     public void ChangeValueSFX()
     {
         GameDataManager.s_Instance.SaveSFX(slideSFX.value);
-        Manager_Sound.s_Instance.ConfigAudio(slideSFX.value, "SFX Volume");
+        Manager_Sound.s_Instance.ConfigAudio(slideSFX.value, GlobalConstants.SFX);
     }
 
     public void ToggerMusic()
     {
-        if (slideMusic.value <= 0.05f)
+        if (slideMusic.value <= GlobalConstants.EPSILON)
         {
             m_Value = slideMusic.maxValue;
         }
@@ -49,11 +49,11 @@ public class UI_Setting_Gameplay : UI_PanelCommon
         }
         slideMusic.value = m_Value;
         GameDataManager.s_Instance.SaveMusic(m_Value);
-        Manager_Sound.s_Instance.ConfigAudio(m_Value, "Music Volume");
+        Manager_Sound.s_Instance.ConfigAudio(m_Value, GlobalConstants.MUSIC);
     }
     public void ToggerSFX()
     {
-        if (slideSFX.value <= 0.05f)
+        if (slideSFX.value <= GlobalConstants.EPSILON)
         {
             m_Value = slideSFX.maxValue;
         }
@@ -63,6 +63,6 @@ public class UI_Setting_Gameplay : UI_PanelCommon
         }
         slideSFX.value = m_Value;
         GameDataManager.s_Instance.SaveSFX(m_Value);
-        Manager_Sound.s_Instance.ConfigAudio(m_Value, "SFX Volume");
+        Manager_Sound.s_Instance.ConfigAudio(m_Value, GlobalConstants.SFX);
     }
 }

@@ -64,22 +64,22 @@ public class UnityAdsControl : MonoBehaviour {
     }
 	void AdCallbackhandler(ShowResult result)
 	{
-		int temCoin = 80 + Game_Manager.sInstance.currentCoin;
+		int temCoin = GlobalConstants.VIDEOBONUS + Game_Manager.sInstance.currentCoin;
 		PopupManager.s_Instance.imageCoin.gameObject.SetActive (true);
 		switch (result)
 		{
 		case ShowResult.Finished:
 				Game_Manager.sInstance.ChangeCoinValue(temCoin);
-				PopupManager.s_Instance.ShowPopup("Congratulation!\n<size=25>Recieved</size>\n<size=60><color=#FF0000FF>" + 80 + "</color></size>", PopupCategory.Non);
+				PopupManager.s_Instance.ShowPopup(GlobalConstants.WATCH_VIEDEO_RECIEVED + "<size=60><color=#FF0000FF>" + GlobalConstants.VIDEOBONUS + "</color></size>", PopupCategory.Non);
 				Manager_Sound.s_Instance.EffectBuyItem ();
 			break;
 		case ShowResult.Skipped:
 			Debug.Log("Ad skipped. Son, I am dissapointed in you");
-			PopupManager.s_Instance.ShowPopup("Failed! Not complete!\n Recieved\n<size=60><color=#FF0000FF>" + 0 + "</color></size>", PopupCategory.Non);
+			PopupManager.s_Instance.ShowPopup(GlobalConstants.WATCH_VIEDEO_SKIPPED + "<size=60><color=#FF0000FF>" + 0 + "</color></size>", PopupCategory.Non);
 			break;
 		case ShowResult.Failed:
 			Debug.Log("I swear this has never happened to me before");
-			PopupManager.s_Instance.ShowPopup("Failed! Not complete!\n Recieved\n<size=60><color=#FF0000FF>" + 0 + "</color></size>", PopupCategory.Non);
+			PopupManager.s_Instance.ShowPopup(GlobalConstants.WATCH_VIEDEO_FAILED + "<size=60><color=#FF0000FF>" + 0 + "</color></size>", PopupCategory.Non);
 			break;
 		}
 	}
