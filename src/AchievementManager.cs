@@ -152,7 +152,7 @@ public class AchievementManager : MonoBehaviour {
 	/// </summary>
 	public int CheckRecieveAchievement()
 	{
-        int nub = 0;
+        int count = 0;
         if (m_AchievementList == null)
             return 0;
 
@@ -183,10 +183,10 @@ public class AchievementManager : MonoBehaviour {
             achievement.achievementData.isNotRecieve = indexId >= achievement.achievementData.indexRecive;
             if (achievement.achievementData.isNotRecieve == true)
             {
-                nub++;
+                count++;
             }
         }
-		return nub;
+		return count;
 	}
 	
 }

@@ -9,7 +9,7 @@ public class PopupManager : UI_PanelCommon
     public GameObject panelRequestBuy;
     public Text popupMessage;
     public Image imageCoin;
-    System.Action template;
+    System.Action m_RequestAction;
 
     void Awake () {
         if (s_Instance == null) {
@@ -30,15 +30,15 @@ public class PopupManager : UI_PanelCommon
 
     }
     public void  ShowRequest (System.Action action) {
-        template = action;
+        m_RequestAction = action;
         panelRequestBuy.SetActive (true);
     }
 
     public void ButtonOk () {
-        template ();
+        m_RequestAction ();
 
     }
     public void ButtonCancel () {
-        template = null;
+        m_RequestAction = null;
     }
 }

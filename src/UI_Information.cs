@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Adds no members to UI_PanelCommon.
-/// </summary>
 public class UI_Information : UI_PanelCommon 
 {
 	public void OpenMyWebsite()
